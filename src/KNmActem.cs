@@ -131,16 +131,16 @@ namespace KNmActemBD
 		}
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] vParams;
-            // A non-DBNull value that is not an object array fails this cast and is reported
-            // through the general Exception handler.
-            if(!(Data is DBNull))
-                vParams=(object[])Data;
-            else
-                vParams=new object[]{""};
+            object[] vParams = null;
             object result;
             try
             {
+                // A non-DBNull value that is not an object array fails this cast and is reported
+                // through the general Exception handler.
+                if(!(Data is DBNull))
+                    vParams=(object[])Data;
+                else
+                    vParams=new object[]{""};
                 result = com.AS_DataRequest(ProviderName, vParams);
             }
             catch(FaultException ex)
