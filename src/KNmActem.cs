@@ -40,8 +40,10 @@ namespace KNmActemBD
 		{
 			g_valueA = valueA;
 			g_valueB = valueB;
-			// Each call replaces the channel. The old one is not closed here, so only the latest
-			// channel is released by Dispose.
+			// Each call replaces the channel. The old one is aborted here, as it may have failed,
+			// and Dispose releases the latest.
+			if(com != null)
+				((IClientChannel)com).Abort();
 			com = new KactusDiscovery.ServiceWrapper<IKNmActemWCF>(valueA, valueB).Channel;
 		}
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
@@ -71,9 +73,8 @@ namespace KNmActemBD
 			}
             catch(TimeoutException ex)
 			{
-				InicializaServer();
-                Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return Result == null ? DBNull.Value : Result;
+				// The service may already have applied the delta, so it is not sent again.
+				throw new COMException(ex.GetType().FullName + Message);
 			}
 			catch(Exception ex)
 			{

@@ -1,5 +1,9 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
+using System.Text;
+using System.Threading;
 using AppServer;
 using Xunit;
 
@@ -24,6 +28,26 @@ namespace KNmActemBD.Tests
 		{
 			COMException ex = Assert.Throws<COMException>(() => Cliente("ana").AS_DataRequest("Emp", "texto"));
 			Assert.StartsWith("System.InvalidCastException", ex.Message);
+		}
+
+		[Fact]
+		public void AS_ApplyUpdatesNoReenviaTrasTiempoAgotado()
+		{
+			// The session is kept busy by ActualizarSalidas, so the delta is applied only after
+			// the client has timed out.
+			KNmActem cliente = Cliente("ana");
+			IContextChannel canal = (IContextChannel)typeof(KNmActem).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cliente);
+			canal.OperationTimeout = TimeSpan.FromSeconds(1);
+			int errores;
+			object owner = null;
+			COMException ex;
+			lock (KNmActemWCF.Salidas)
+			{
+				new Thread(() => { try { cliente.ActualizarSalidas("PRG-OCUPADO"); } catch (COMException) { } }).Start();
+				Thread.Sleep(500);
+				ex = Assert.Throws<COMException>(() => cliente.AS_ApplyUpdates("Emp", Encoding.UTF8.GetBytes("1;Ana"), 0, out errores, ref owner));
+			}
+			Assert.Equal("System.TimeoutException" + Inactividad, ex.Message);
 		}
 
 		[Fact]
