@@ -24,7 +24,7 @@ namespace KNmActemBD
 		/// </summary>
 		private void InicializaServer()
 		{
-			Set_Appserver(g_valueA, g_valueB);
+			Set_Appserver(g_host, g_port);
 			// Only a result of 1 counts as a failed login. A communication or timeout failure
 			// inside ProgramLogin returns 0, so it does not throw here, and the retry that follows
 			// runs on the new channel anyway.
@@ -34,17 +34,17 @@ namespace KNmActemBD
 		object g_data_in;
 		object g_data_out;
 		string g_Txterror;
-		string g_valueA;
-		string g_valueB;
-		public void Set_Appserver(string valueA, string valueB)
+		string g_host;
+		string g_port;
+		public void Set_Appserver(string host, string port)
 		{
-			g_valueA = valueA;
-			g_valueB = valueB;
+			g_host = host;
+			g_port = port;
 			// Each call replaces the channel. The old one is aborted here, as it may have failed,
 			// and Dispose releases the latest.
 			if(com != null)
 				((IClientChannel)com).Abort();
-			com = new KactusDiscovery.ServiceWrapper<IKNmActemWCF>(valueA, valueB).Channel;
+			com = new KactusDiscovery.ServiceWrapper<IKNmActemWCF>(host, port).Channel;
 		}
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{
