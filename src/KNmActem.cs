@@ -92,7 +92,7 @@ namespace KNmActemBD
             // A scalar argument, including the empty string that replaced DBNull, is sent as a
             // one-element array. For example, 5 becomes { 5 }.
             object[] vParams;
-            if (Params is object[] && !( Params is DBNull))
+            if (Params is object[])
                 vParams = (object[])Params;
             else
             {
@@ -552,7 +552,7 @@ namespace KNmActemBD
 	            if(((IClientChannel)com).State == CommunicationState.Faulted)
     	            ((IClientChannel)com).Abort();
             	else
-		    ((ICommunicationObject)(IClientChannel)com).Close();
+		    ((IClientChannel)com).Close();
             }
         }
 	}
