@@ -344,8 +344,7 @@ namespace KNmActemBD
         {
             try
             {
-                DateTime result=com.BuscarFechaServidor();
-                return result;
+                return com.BuscarFechaServidor();
             }
             catch(FaultException ex)
             {
@@ -422,8 +421,7 @@ namespace KNmActemBD
             {
 
                 object[] vDataIN=(object[])pDataIN;
-                int result=com.GenerarRMT(vDataIN);
-                return result;
+                return com.GenerarRMT(vDataIN);
             }
             catch(FaultException ex)
             {
